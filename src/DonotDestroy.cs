@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class DonotDestroy : MonoBehaviour {
+
+	/// <summary>
+	/// Keeps this object when new scenes load.
+	/// </summary>
+	private void Start () {
+		DontDestroyOnLoad(gameObject);
+	}
+
+}
