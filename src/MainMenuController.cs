@@ -34,7 +34,7 @@ public class MainMenuController : UIController
 		{
 				base.Awake ();
 		
-				if (CONST.GAME_UI == UIType.UIForever)
+				if (CONST.GAME_UI == UIType.UIIphone)
 						uiParentGO = Instantiate (Resources.Load ("Prefabs/UI/" + IPHONE_PREFAB)) as GameObject;
 				else if (CONST.GAME_UI == UIType.UIRetina)
 						uiParentGO = Instantiate (Resources.Load ("Prefabs/UI/" + RETINA_PREFAB)) as GameObject;
@@ -257,7 +257,7 @@ public class MainMenuController : UIController
 		private void OnDownLoadDmc2 ()
 		{
 				PlaySoundById (UISound.SELECT_SOUND);
-				if (CONST.TARGET_MARKET == CONST.AndroidMarket.Google) {
+				if (CONST.TARGET_MARKET == CONST.AndroidMarket.GooglePlay) {
 						Application.OpenURL (CONST.DMC2_GOOGLE_URL);
 				} else {
 						Application.OpenURL (CONST.DMC2_AMAZON_URL);

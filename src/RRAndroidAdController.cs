@@ -368,6 +368,7 @@ public class RRAndroidAdController : MonoBehaviour
 		#if UNITY_ANDROID 
 		currentAdType = eAdType.BannerType;
 		currentAdSystem = eAdSystem.AdServe;
+		currentAdState = eAdState.AdServe300x250;
 
 		if (isTablet ())
 			{

@@ -70,7 +70,7 @@ public class RaceResultsController : UIController
 	public override void Awake() { 
         base.Awake();                
                 
-        if(CONST.GAME_UI == UIType.UIIPhone){
+        if(CONST.GAME_UI == UIType.UIIphone){
            uiParentGO = Instantiate(Resources.Load("Prefabs/UI/" + IPHONE_PREFAB)) as GameObject;
 		}else if(CONST.GAME_UI == UIType.UIRetina){
             uiParentGO = Instantiate(Resources.Load("Prefabs/UI/" + RETINA_PREFAB)) as GameObject;
@@ -576,7 +576,7 @@ public class RaceResultsController : UIController
     
     void OnPopUpTryAgain(PopUpResponse pType){
         print(pType);
-        if(pType == PopUpResponse.Accept){
+        if(pType == PopUpResponse.Ok_Yes){
             PlayerPrefs.SetInt("_stop_music",1);
             UIMusicController.GetInstance().StopAudio();
             string sceneName = PlayerPrefs.GetString(CONST.KEY_LOADED_TRACK);
@@ -592,7 +592,7 @@ public class RaceResultsController : UIController
     
     void OnPopUpLeaderBoard(PopUpResponse pType){
         print(pType);
-        if(pType == PopUpResponse.Accept){
+        if(pType == PopUpResponse.Ok_Yes){
             openKeyBoard = true;
         }else{
             // When the player declines submission, the scene changes only if the congratulations

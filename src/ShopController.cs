@@ -226,7 +226,7 @@ public class ShopController : UIController {
         UnlockManager.ActivePopup = true;
         if (CONST.IS_BILLING_SUPPORTED)
         {
-            if (CONST.TARGET_MARKET == CONST.AndroidMarket.Google)
+            if (CONST.TARGET_MARKET == CONST.AndroidMarket.GooglePlay)
             {
                 int ret = 0;
                 if (packId == 0)

@@ -465,7 +465,7 @@ public class TrackSelectionController : UIController {
 
     private void OnPopUpDMCCShop(PopUpResponse pType) {
         print(pType.ToString());
-        if(pType == PopUpResponse.Ok) {
+        if(pType == PopUpResponse.Ok_Yes) {
             PlayerPrefs.SetInt(CONST.KEY_BUNDEL_ID, GetBundleIndex(_currentIndex));
             StartCoroutine(LoadLevelByName(CONST.DMC_SHOP));
         } else if (_isLocked)

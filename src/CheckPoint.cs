@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class CheckPoint : MonoBehaviour
+{
+	public CheckPoint nextCheckPoint;
+	public Vector3 trackDirection;
+}

@@ -1,0 +1,7 @@
+public enum DeviceClass
+{
+	SlowDevice,
+	MediumDevice,
+	FastDevice,
+	UltarDevice
+}

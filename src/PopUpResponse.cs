@@ -1,0 +1,5 @@
+public enum PopUpResponse
+{
+	Ok_Yes,
+	Cancel_No
+}

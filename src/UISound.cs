@@ -1,0 +1,6 @@
+public enum UISound
+{
+	SELECT_SOUND,
+	CHANGE_SELECTION_SOUND,
+	LOCKED_SOUND
+}

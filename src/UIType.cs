@@ -1,0 +1,7 @@
+public enum UIType
+{
+	UIIphone,
+	UIRetina,
+	UIIpad,
+	UIAndroid
+}

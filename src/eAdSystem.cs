@@ -1,0 +1,6 @@
+public enum eAdSystem
+{
+	None,
+	AdMob,
+	AdServe
+}

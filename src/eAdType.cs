@@ -1,0 +1,6 @@
+public enum eAdType
+{
+	None,
+	BannerType,
+	InterstitialType
+}
