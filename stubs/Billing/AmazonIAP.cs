@@ -38,14 +38,18 @@ public static class AmazonIAP
 			items.Add(item);
 		}
 		Debug.Log("AmazonIAP.initiateItemDataRequest(" + string.Join(", ", skus) + "): " + items.Count + " items");
-		if (AmazonIAPManager.itemDataRequestFinishedEvent != null)
-			AmazonIAPManager.itemDataRequestFinishedEvent(new List<string>(), items);
+		Engine.Later(delegate {
+			if (AmazonIAPManager.itemDataRequestFinishedEvent != null)
+				AmazonIAPManager.itemDataRequestFinishedEvent(new List<string>(), items);
+		});
 	}
 
 	public static void initiatePurchaseRequest(string sku)
 	{
 		Debug.Log("AmazonIAP.initiatePurchaseRequest(" + sku + "): purchase failed (stand-in: nothing is bought)");
-		if (AmazonIAPManager.purchaseFailedEvent != null)
-			AmazonIAPManager.purchaseFailedEvent("purchase of " + sku + " failed: nothing is bought in this build");
+		Engine.Later(delegate {
+			if (AmazonIAPManager.purchaseFailedEvent != null)
+				AmazonIAPManager.purchaseFailedEvent("purchase of " + sku + " failed: nothing is bought in this build");
+		});
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Google Play billing plug-in: billing is supported, nothing can be bought, and
-// the inventory holds only what a test marked bought.
+// the inventory holds only what a test marked bought. Answers come on the next frame.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -42,8 +42,10 @@ public static class GoogleIAB
 	public static void init(string publicKey)
 	{
 		Debug.Log("GoogleIAB.init: billing supported");
-		if (GoogleIABManager.billingSupportedEvent != null)
-			GoogleIABManager.billingSupportedEvent();
+		Engine.Later(delegate {
+			if (GoogleIABManager.billingSupportedEvent != null)
+				GoogleIABManager.billingSupportedEvent();
+		});
 	}
 
 	public static void setAutoVerifySignatures(bool verify)
@@ -66,14 +68,18 @@ public static class GoogleIAB
 			}
 		}
 		Debug.Log("GoogleIAB.queryInventory(" + string.Join(", ", skus) + "): " + purchases.Count + " bought");
-		if (GoogleIABManager.queryInventorySucceededEvent != null)
-			GoogleIABManager.queryInventorySucceededEvent(purchases, infos);
+		Engine.Later(delegate {
+			if (GoogleIABManager.queryInventorySucceededEvent != null)
+				GoogleIABManager.queryInventorySucceededEvent(purchases, infos);
+		});
 	}
 
 	public static void purchaseProduct(string sku)
 	{
 		Debug.Log("GoogleIAB.purchaseProduct(" + sku + "): purchase failed (stand-in: nothing is bought)");
-		if (GoogleIABManager.purchaseFailedEvent != null)
-			GoogleIABManager.purchaseFailedEvent("purchase of " + sku + " failed: nothing is bought in this build");
+		Engine.Later(delegate {
+			if (GoogleIABManager.purchaseFailedEvent != null)
+				GoogleIABManager.purchaseFailedEvent("purchase of " + sku + " failed: nothing is bought in this build");
+		});
 	}
 }

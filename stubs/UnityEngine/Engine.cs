@@ -25,6 +25,7 @@ namespace UnityEngine
 		private static readonly List<Object> toDestroy = new List<Object>();
 		private static readonly List<Pending> invokes = new List<Pending>();
 		private static readonly List<Pending> routines = new List<Pending>();
+		private static readonly List<Action> later = new List<Action>();
 		private static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
 		private static bool building;
 		private static bool loadingTemplate;
@@ -54,6 +55,7 @@ namespace UnityEngine
 			toDestroy.Clear();
 			invokes.Clear();
 			routines.Clear();
+			later.Clear();
 			Errors.Clear();
 			levelToLoad = null;
 			frameCount = 0;
@@ -89,6 +91,9 @@ namespace UnityEngine
 			Time.deltaTime = seconds * Time.timeScale;
 			Time.time += Time.deltaTime;
 
+			Action[] answers = later.ToArray();
+			later.Clear();
+			foreach (Action answer in answers) answer();
 			foreach (Pending p in invokes.ToArray())
 			{
 				if (p.due > Time.time) continue;
@@ -174,8 +179,9 @@ namespace UnityEngine
 
 		private static void DestroyNow(Object o)
 		{
+			if (o.destroyed) return;
 			GameObject go = o as GameObject;
-			if (go == null)
+			if (go is null)
 			{
 				Component c = (Component)o;
 				Disable(c);
@@ -319,6 +325,9 @@ namespace UnityEngine
 			}
 			return received;
 		}
+
+		/// <summary>A plug-in's native side answers on the next frame, not inside the call.</summary>
+		internal static void Later(Action answer) { later.Add(answer); }
 
 		internal static void AddInvoke(MonoBehaviour owner, string method, float time)
 		{
