@@ -156,13 +156,15 @@ public static class Host
 
 	static float Number(string text) { return float.Parse(text, CultureInfo.InvariantCulture); }
 
-	// Prints the object and its active, not hidden children with their texts and states.
+	// Prints the object and its active, not hidden children with their texts and states; a
+	// sprite renderer lists its shown sprites instead of its children.
 	static void Show(GameObject go, int depth)
 	{
 		if (!go.activeInHierarchy) return;
 		string state = State(go);
 		if (state == null) return;
 		Console.WriteLine(new string(' ', depth * 2) + go.name + state);
+		if (go.GetComponent<SpriteUI>() != null) return;
 		foreach (Transform child in go.transform) Show(child.gameObject, depth + 1);
 	}
 

@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -10,6 +12,7 @@ using Xunit;
 
 public abstract class World
 {
+	private static Dictionary<FieldInfo, object> firstValues;
 	protected readonly StringWriter output = new StringWriter();
 
 	protected World()
@@ -18,12 +21,16 @@ public abstract class World
 		Engine.Reset();
 		GoogleIAB.Reset();
 		// A fresh process: the game's static fields go back to their first values.
-		foreach (Type type in typeof(CONST).Assembly.GetTypes()) {
-			if (type.IsGenericTypeDefinition) continue;
-			foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-				if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-			if (type.TypeInitializer != null) type.TypeInitializer.Invoke(null, null);
+		if (firstValues == null) {
+			firstValues = new Dictionary<FieldInfo, object>();
+			foreach (Type type in typeof(CONST).Assembly.GetTypes()) {
+				if (type.IsGenericTypeDefinition) continue;
+				RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+				foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+					if (!f.IsLiteral && !f.IsInitOnly) firstValues[f] = f.GetValue(null);
+			}
 		}
+		foreach (KeyValuePair<FieldInfo, object> first in firstValues) first.Key.SetValue(null, first.Value);
 		Scenes.Boot();
 		Engine.Step(Host.FRAME);
 	}
