@@ -16,10 +16,7 @@ public class UIMusicController : MonoBehaviour
 			return;
 		}
 
-		audioSource = GetComponent<AudioSource>();
-		if (audioSource == null) {
-			audioSource = gameObject.AddComponent<AudioSource>();
-		}
+		audioSource = gameObject.AddComponent<AudioSource>();
 	}
 
 	public static UIMusicController GetInstance()

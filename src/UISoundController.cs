@@ -16,10 +16,7 @@ public class UISoundController : MonoBehaviour
 			return;
 		}
 
-		audioSource = GetComponent<AudioSource>();
-		if (audioSource == null) {
-			audioSource = gameObject.AddComponent<AudioSource>();
-		}
+		audioSource = gameObject.AddComponent<AudioSource>();
 	}
 
 	public static UISoundController GetInstance()

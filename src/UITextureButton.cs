@@ -13,11 +13,9 @@ public class UITextureButton : MonoBehaviour
 
 	void Update()
 	{
-		GUITexture guiTex = GetComponent<GUITexture>();
-
 		for (int i = 0; i < iPhoneInput.touches.Length; i++) {
 			iPhoneTouch touch = iPhoneInput.touches[i];
-			if (!guiTex.pixelInset.Contains(touch.position)) {
+			if (!guiTexture.pixelInset.Contains(touch.position)) {
 				continue;
 			}
 
@@ -31,6 +29,6 @@ public class UITextureButton : MonoBehaviour
 			}
 		}
 
-		guiTex.texture = pressed ? touchedImage : normalImage;
+		guiTexture.texture = pressed ? touchedImage : normalImage;
 	}
 }

@@ -297,7 +297,7 @@ namespace UnityEngine
 
 		/// <summary>Calls a method by name as the engine's lifecycle and Invoke do; an exception is
 		/// logged as an error and the frame goes on.</summary>
-		public static void Call(MonoBehaviour target, string name, object value = null, bool mustExist = false)
+		internal static void Call(MonoBehaviour target, string name, object value = null, bool mustExist = false)
 		{
 			MethodInfo m = FindMethod(target.GetType(), name, value);
 			if (m == null)
@@ -308,8 +308,6 @@ namespace UnityEngine
 			try { Run(m, target, value); }
 			catch (Exception e) { Debug.LogError(e.ToString()); }
 		}
-
-		private static void Call(Behaviour target, string name) { Call((MonoBehaviour)target, name); }
 
 		/// <summary>SendMessage to one object: every MonoBehaviour with the method gets it.</summary>
 		internal static int Send(GameObject go, string name, object value)

@@ -61,8 +61,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -73,7 +71,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return (Transform)components[0]; } }
-		public GameObject gameObject { get { return this; } }
 
 		public bool active { get { return activeSelf; } set { activeSelf = value; } }
 
@@ -228,7 +225,6 @@ namespace UnityEngine
 		}
 
 		public Transform root { get { return parentTransform is null ? this : parentTransform.root; } }
-		public int childCount { get { return children.Count; } }
 
 		public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 	}
