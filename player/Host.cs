@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Reflection;
 using UnityEngine;
 
@@ -59,7 +58,9 @@ public static class Host
 				if (EtceteraAndroidManager.alertButtonClickedEvent != null) EtceteraAndroidManager.alertButtonClickedEvent(rest);
 				break;
 			case "send":
-				Send(FindObject(words[1]), words[2], words.Length > 3 ? rest.Substring(rest.IndexOf(words[2]) + words[2].Length).Trim().Split(' ') : new string[0]);
+				string[] args = new string[words.Length - 3];
+				Array.Copy(words, 3, args, 0, args.Length);
+				Send(FindObject(words[1]), words[2], args);
 				break;
 			case "pref":
 				Pref(words[1], words[2]);

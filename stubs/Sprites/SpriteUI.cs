@@ -1,5 +1,5 @@
 // Stand-in for the sprite renderer plug-in: SpriteUI keeps the sprites of one sheet, each Sprite a
-// quad placed by its client GameObject. Nothing is drawn; the host prints the list.
+// quad placed by its client GameObject. Nothing is drawn; the host prints which are shown.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -34,11 +34,6 @@ public class Sprite
 		Vector3[] local = { v1, v2, v3, v4 };
 		for (int i = 0; i < 4; i++)
 			world[i] = new Vector3(p.x + local[i].x * c - local[i].y * s, p.y + local[i].x * s + local[i].y * c, p.z);
-	}
-
-	public override string ToString()
-	{
-		return client.name + " at (" + world[0].x + ", " + world[0].y + ") " + (v4.x - v1.x) + "x" + height + (hidden ? " hidden" : "");
 	}
 }
 
