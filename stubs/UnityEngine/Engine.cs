@@ -34,7 +34,7 @@ namespace UnityEngine
 		/// <summary>Called with a level's name to build that level's objects.</summary>
 		public static Action<string> SceneBuilder;
 		public static readonly List<string> Errors = new List<string>();
-		public static int frameCount;
+		private static int frameCount;
 
 		public static IEnumerable<GameObject> SceneObjects
 		{
