@@ -33,7 +33,6 @@ namespace UnityEngine
 
 		/// <summary>Called with a level's name to build that level's objects.</summary>
 		public static Action<string> SceneBuilder;
-		public static readonly List<string> Errors = new List<string>();
 		private static int frameCount;
 
 		public static IEnumerable<GameObject> SceneObjects
@@ -56,7 +55,6 @@ namespace UnityEngine
 			invokes.Clear();
 			routines.Clear();
 			later.Clear();
-			Errors.Clear();
 			levelToLoad = null;
 			frameCount = 0;
 			Time.time = 0;

@@ -22,11 +22,7 @@ namespace UnityEngine
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
 
-		public static void LogError(object message)
-		{
-			Engine.Errors.Add(message + "");
-			Console.WriteLine("Error: " + message);
-		}
+		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
 	}
 
 	/// <summary>In memory. A key holds one type; a Get of another type gives the default.</summary>
