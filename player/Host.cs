@@ -62,6 +62,9 @@ public static class Host
 				Array.Copy(words, 3, args, 0, args.Length);
 				Send(FindObject(words[1]), words[2], args);
 				break;
+			case "move":
+				FindObject(words[1]).transform.position = (Vector3)Convert(words[2], typeof(Vector3));
+				break;
 			case "pref":
 				Pref(words[1], words[2]);
 				break;

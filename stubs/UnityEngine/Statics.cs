@@ -101,6 +101,12 @@ namespace UnityEngine
 
 	public static class iPhoneSettings
 	{
-		public static iPhoneScreenOrientation screenOrientation;
+		private static iPhoneScreenOrientation orientation;
+
+		public static iPhoneScreenOrientation screenOrientation
+		{
+			get { return orientation; }
+			set { orientation = value; Debug.Log("[screen] orientation " + value); }
+		}
 	}
 }
