@@ -87,6 +87,6 @@ public class GameController : MonoBehaviour
 	void OnGameResume(GameEvent gameEvent)
 	{
 		// back to the running time scale
-		Time.timeScale = 2.0f;
+		Time.timeScale = 1.0f;
 	}
 }

@@ -62,11 +62,11 @@ public class GameUtil {
     var vVector2 = (vB - vA).normalized;
     var d = Vector3.Distance(vA,vB);
 
-		// When the two points are nearly the same, the zero vector is returned, not A.
+		// When the two points are nearly the same, A is returned.
 		if (d < 0.0001F) {
 			t= 0;
 			tNorm = 0;
-			return Vector3.zero;
+			return vA;
 		}
 		
 		t = Vector3.Dot(vVector2, vVector1);
@@ -129,7 +129,7 @@ public class GameUtil {
     }
 	
 	public static float GetWorldToScreenRatio() {
-		return UIManager.instance.uiCameras[0].camera.orthographicSize / Screen.height / 2f;
+		return UIManager.instance.uiCameras[0].camera.orthographicSize * 2f / Screen.height;
 	}
 	
 	// date-time helpers
@@ -139,10 +139,9 @@ public class GameUtil {
 		int min = (int)currentTime / 60;
 		int sec = (int)currentTime % 60;
 
-   		float milliSec = currentTime*1000.0f;
-   		// The extra field is milliseconds modulo 99 and not hundredths, e.g. 75.4 s gives 75400 %
-   		// 99 = 61.
-   		milliSec = ((int)milliSec%99);
+   		float milliSec = currentTime*100.0f;
+   		// The extra field is hundredths of a second, e.g. 75.4 s gives 40.
+   		milliSec = ((int)milliSec%100);
    		
 		// min
 		string curMin = min.ToString();		

@@ -35,8 +35,8 @@ public class LevelParser : MonoBehaviour
 			RemoveDynamic (rootT, true);
 			}
 
-		// Parsing runs after the removal, but Destroy only takes effect at the end of the frame,
-		// so the "dynamic" children are still visited and set up here.
+		// Parsing runs after the removal, which takes effect at once, so the "dynamic" children
+		// are not visited.
 		iterate (rootT);
 
 
@@ -57,7 +57,7 @@ public class LevelParser : MonoBehaviour
 		if (removeIt == true)
 			{
 			GameObject go = GameUtil.FindChildByName (rootT.gameObject, "dynamic");
-			Destroy (go);
+			DestroyImmediate (go);
 			}
 		}
 

@@ -42,7 +42,7 @@ public class PauseMenuController : UIController {
 		// before loading, so the next scene does not start paused.
 		GameController.GetInstance().CleanUpLevel();
 		
-		Time.timeScale = 2.0f;
+		Time.timeScale = 1.0f;
 		
 		// The "_stop_music" flag is stored before StopAudio so the next scene can read it.
 		PlayerPrefs.SetInt("_stop_music", 1);
@@ -60,7 +60,7 @@ public class PauseMenuController : UIController {
 	public void OnExitRace() {		
 		GameController.GetInstance().CleanUpLevel();
 		
-		Time.timeScale = 2.0f;
+		Time.timeScale = 1.0f;
 		
 		string driftType = PlayerPrefs.GetString(CONST.KEY_DRIFT_TYPE, CONST.DEFAULT_DRIFT_TYPE);
 
@@ -86,7 +86,7 @@ public class PauseMenuController : UIController {
 	public void OnRestart() {
 		GameController.GetInstance().CleanUpLevel();
 		
-		Time.timeScale = 2.0f;
+		Time.timeScale = 1.0f;
 		
 		PlayerPrefs.SetInt("_stop_music", 1);
 		UIMusicController.GetInstance().StopAudio();

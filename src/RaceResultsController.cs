@@ -221,9 +221,8 @@ public class RaceResultsController : UIController
             // 5000 with 7.9 s left gives 5000 + 7 * 100 = 5700.
             _raceTotal = _raceScore + ((int)_raceTimeLeft) * 100;
             
-            // This sum uses the raw score, not _raceTotal, so the time bonus does not appear in
-            // the shown career total, although the stored career total below adds _raceTotal.
-            long current = (long)(_careerTotal + _raceScore);
+            // The shown career total adds _raceTotal, time bonus included, as the stored one below does.
+            long current = (long)(_careerTotal + _raceTotal);
             
 		    // Returning from the leaderboard scene skips the countdown and the unlock chain, and
 		    // the buttons unlock at once, so the unlocks are not granted a second time.
@@ -241,7 +240,8 @@ public class RaceResultsController : UIController
 		    }else{
 				_buttonLocked = false;
                 _raceTotalText.Text = _raceTotal + "";
-                _currentTotalText.Text = current + "";
+                // The stored career total already holds this race.
+                _currentTotalText.Text = _careerTotal + "";
 			}
             
 		}else{
@@ -341,7 +341,7 @@ public class RaceResultsController : UIController
 			if(_raceTimeLeft>=0){
                 _timeLeftText.Text = GameUtil.getFormattedTime(_raceTimeLeft,false);
 			}else{
-				long current = (long)(_careerTotal + _raceScore);
+				long current = (long)(_careerTotal + _raceTotal);
             	_raceTotalText.Text = _raceTotal + "";
                 _currentTotalText.Text = current + "";
            

@@ -267,7 +267,7 @@ public class TrackSelectionController : UIController {
 
             _isHidden = _unlockManager.IsHidden(_unlockManager.NameToKey(strPrefix + (_currentIndex+1).ToString()));
 
-            if(_currentIndex - 1 == 0) {
+            if(_currentIndex == 0) {
                 break;
             }
         }

@@ -266,8 +266,8 @@ public class inGameDriveUIManager : MonoBehaviour , DMC1UIManager
 		
 		Debug.Log("SHOWING MESSAGE ... "+message);
 		DefaultSpriteUI.SetHidden((Sprite)sprites[message],false);	
-		// Each call schedules its own hide after 10 seconds, so an earlier timer can hide a newer
-		// message early.
+		// Each call replaces the pending hide with its own, 10 seconds on.
+		CancelInvoke("hideUnlock");
 		Invoke("hideUnlock" , 10.0f);
     }
 		

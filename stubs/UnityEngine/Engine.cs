@@ -175,7 +175,7 @@ namespace UnityEngine
 			if (o) toDestroy.Add(o);
 		}
 
-		private static void DestroyNow(Object o)
+		internal static void DestroyNow(Object o)
 		{
 			if (o.destroyed) return;
 			GameObject go = o as GameObject;
@@ -328,6 +328,11 @@ namespace UnityEngine
 		internal static void AddInvoke(MonoBehaviour owner, string method, float time)
 		{
 			invokes.Add(new Pending { owner = owner, method = method, due = Time.time + time });
+		}
+
+		internal static void CancelInvoke(MonoBehaviour owner, string method)
+		{
+			invokes.RemoveAll(p => p.owner == owner && p.method == method);
 		}
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)

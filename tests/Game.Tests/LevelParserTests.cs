@@ -94,12 +94,15 @@ public class LevelParserTests : World
 			}
 			Assert.Null(Find("rigidbody_light"));
 		}
+		// A point marker under "dynamic" is not registered where "dynamic" goes.
+		RenameInTrack("rigidbody_heavy", "replay_camera");
 		foreach (DeviceClass device in new DeviceClass[] { DeviceClass.MediumDevice, DeviceClass.SlowDevice }) {
 			CONST.DEVICE_CLASS = device;
 			Run("scene track_1", "wait 0.1");
 			Assert.Null(Find("dynamic"));
 			Assert.Null(Find("cone"));
 			Assert.NotNull(Find("checkpoint_01"));
+			Assert.Equal(2, GameController.GetInstance().ReplayPointList.Count);
 		}
 	}
 }

@@ -27,7 +27,7 @@ public class RaceResultsTests : World
 		Run("wait 1.5");
 		Assert.Equal("00:00", Text("time_left_text"));
 		Assert.Equal("32200", Text("race_total_text"));
-		Assert.Equal("31000", Text("current_total_text"));
+		Assert.Equal("32200", Text("current_total_text"));
 		Assert.Null(Find("RollingSoundPref(Clone)"));
 		Assert.Equal(32200f, PlayerPrefs.GetFloat(CONST.KEY_CAREER_TOATL + 1));
 
@@ -80,6 +80,7 @@ public class RaceResultsTests : World
 		PlayerPrefs.SetString(CONST.KEY_PREV_SCENE, CONST.LEADER_BOARD);
 		Run("scene race_results", "wait 3");
 		Assert.Equal(31000f, PlayerPrefs.GetFloat(CONST.KEY_CAREER_TOATL + 1));
+		Assert.Equal("31000", Text("current_total_text"));
 		Assert.True(Hidden("BUTTON_OK"));
 		Run("tap BUTTON_RIGHTARROW", "wait 0.1");
 		Assert.Equal(CONST.TRACK_SELECTION, Application.loadedLevelName);

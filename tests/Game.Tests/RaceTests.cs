@@ -25,11 +25,13 @@ public class RaceTests : World
 		Run("tap BUTTON_MAINMENU", "wait 0.1");
 		Assert.Equal(CONST.UPGRADE, Application.loadedLevelName);
 		Assert.Equal(CONST.MAIN_MENU, CONST.NEXT_PAGE);
-		Assert.Equal(2.0f, Time.timeScale);
+		Assert.Equal(1.0f, Time.timeScale);
 		Assert.Equal(1, PlayerPrefs.GetInt("_stop_music"));
 		Assert.Contains("stops intro_loop", Output);
 
+		Time.timeScale = 0;
 		Run("scene track_1", "wait 0.1", "tap BUTTON_EXIT", "wait 0.1");
+		Assert.Equal(1.0f, Time.timeScale);
 		Assert.Equal(CONST.UPGRADE, Application.loadedLevelName);
 		Assert.Equal(CONST.TRACK_SELECTION, CONST.NEXT_PAGE);
 	}
@@ -39,6 +41,7 @@ public class RaceTests : World
 	{
 		GameController left = GameController.GetInstance();
 		Run("tap BUTTON_RESTART", "wait 0.1");
+		Assert.Equal(1.0f, Time.timeScale);
 		Assert.Equal(0, left.ReplayPointList.Count);
 		Assert.Equal("track_1", Application.loadedLevelName);
 		Assert.Equal(2, GameController.GetInstance().ReplayPointList.Count);
@@ -49,7 +52,7 @@ public class RaceTests : World
 	{
 		Time.timeScale = 0;
 		Run("tap BUTTON_RESUME");
-		Assert.Equal(2.0f, Time.timeScale);
+		Assert.Equal(1.0f, Time.timeScale);
 		Assert.Equal("track_1", Application.loadedLevelName);
 	}
 
