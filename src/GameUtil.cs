@@ -89,15 +89,13 @@ public class GameUtil {
   }
 	
 	public static Vector3 GetNormScreenPosition(Vector3 v3Position, Camera camera) {
-		Camera myCamera = camera;
-		
 		if (camera == null) {
 			return Vector3.zero;
 		}
 		// Maps orthographic camera coordinates to 0-1 across the view, assuming the camera is
 		// centred at the origin.
-		v3Position.x = (v3Position.x + myCamera.orthographicSize*myCamera.aspect)/(myCamera.orthographicSize*myCamera.aspect*2.0f);
-		v3Position.y = (v3Position.y + myCamera.orthographicSize)/(myCamera.orthographicSize*2.0f);
+		v3Position.x = (v3Position.x + camera.orthographicSize*camera.aspect)/(camera.orthographicSize*camera.aspect*2.0f);
+		v3Position.y = (v3Position.y + camera.orthographicSize)/(camera.orthographicSize*2.0f);
 		
 		return v3Position;
 	}
@@ -105,23 +103,19 @@ public class GameUtil {
 	
 	public static Rect CreateRectAroundUIShape(Vector3 v3CenterPosition, float width, float height, float scaleX, float scaleY, Camera camera) {
 		
-		Camera myCamera = camera;
+		width *= GetScreenToWorldRatio(camera)*scaleX;
+		height *= GetScreenToWorldRatio(camera)*scaleY;
 		
-		width *= GetScreenToWorldRatio(myCamera)*scaleX;
-		height *= GetScreenToWorldRatio(myCamera)*scaleY;
-		
-		return new Rect (GetNormScreenPosition(v3CenterPosition,myCamera).x*Screen.width-width/2.0f, GetNormScreenPosition(v3CenterPosition,myCamera).y*Screen.height-height/2.0f, width, height);
+		return new Rect (GetNormScreenPosition(v3CenterPosition,camera).x*Screen.width-width/2.0f, GetNormScreenPosition(v3CenterPosition,camera).y*Screen.height-height/2.0f, width, height);
 	}
 	
 	public static Rect CreateRectAroundUIFlippedShape(Vector3 v3PositionBottomLeft, float width, float height,float scaleX, float scaleY,  Camera camera) {
 			
-			Camera myCamera = camera;
-			
-			width *= GetScreenToWorldRatio(myCamera);
-			height *= GetScreenToWorldRatio(myCamera);
+			width *= GetScreenToWorldRatio(camera);
+			height *= GetScreenToWorldRatio(camera);
 			
 			// Width and height are swapped because the shape is rotated a quarter turn.
-			return new Rect (GetNormScreenPosition(v3PositionBottomLeft,myCamera).x*Screen.width-(height*scaleX - height)/2.0f + .0f, GetNormScreenPosition(v3PositionBottomLeft,myCamera).y*Screen.height +(width*scaleY - width)/2.0f+ .0f, height * scaleX, width * scaleY);
+			return new Rect (GetNormScreenPosition(v3PositionBottomLeft,camera).x*Screen.width-(height*scaleX - height)/2.0f, GetNormScreenPosition(v3PositionBottomLeft,camera).y*Screen.height +(width*scaleY - width)/2.0f, height * scaleX, width * scaleY);
 			}
 
     public static float GetScreenToWorldRatio(Camera camera) {
@@ -173,16 +167,16 @@ public class GameUtil {
   	/// </summary>
   	public static string GetFormatedTimeForAchievement(int currentTime) {
    		int min = currentTime/60;
-   		int rmsec = currentTime % 60;
+   		int sec = currentTime % 60;
    		
-   		string curMin = rmsec.ToString();		
-   		if (curMin.Length < 2) {
-			curMin = "0" + curMin;
+   		string curSec = sec.ToString();		
+   		if (curSec.Length < 2) {
+			curSec = "0" + curSec;
    		}
    		
-   		string curSec = min.ToString();		
+   		string curMin = min.ToString();		
   		   		   		
-		string displayOverallTime = curSec + ":" + curMin;
+		string displayOverallTime = curMin + ":" + curSec;
 		
 		return displayOverallTime;
     }
