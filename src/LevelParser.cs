@@ -67,7 +67,7 @@ public class LevelParser : MonoBehaviour
 		// the last wraps back to the first.
 		CheckPoint[] cpArray = FindObjectsOfType (typeof(CheckPoint)) as CheckPoint[];
 		ArrayList tempList = new ArrayList (cpArray);
-		tempList.Sort (new myMonsterSorter ());
+		tempList.Sort (new CheckPointSorter ());
 		CheckPoint cp;
 		CheckPoint next;
 
@@ -368,7 +368,7 @@ public class LevelParser : MonoBehaviour
 		#endregion
 		}
 
-	public class myMonsterSorter : IComparer
+	public class CheckPointSorter : IComparer
 		{
 		#region IComparer Members
 		int IComparer.Compare (object x, object y)
