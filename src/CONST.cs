@@ -78,7 +78,7 @@ public class CONST
 	public const string KEY_BUNDEL_II = "key_bundle_2";
 	public const string KEY_CAMERA_LEVEL = "key_camera_level";
 	public const string KEY_CAMERA_STABILIZER_STATE = "key_camera_stabilizer_state";
-	public const string KEY_CAREER_TOATL = "key_career_total";
+	public const string KEY_CAREER_TOTAL = "key_career_total";
 	public const string KEY_CROWD_SOUND_STATE = "key_crowd_sound_state";
 	public const string KEY_DIFFICULTY_LEVEL = "key_difficulty_level";
 	public const string KEY_DRIFT_TYPE = "key_drift_type";

@@ -39,7 +39,7 @@ public class RaceResultsController : UIController
     
     int _diffLevel;
 
-    GameObject dirftModeTexts;
+    GameObject driftModeTexts;
     GameObject practiceModeTexts;
     SpriteText _bronzeCupText;
     SpriteText _currentTotalText;
@@ -110,18 +110,18 @@ public class RaceResultsController : UIController
 		
 		
         GameObject childGO = null;
-        GameObject cnGO = GameUtil.FindChildByName(uiParentGO, "UI_BUTTONS");
-        childGO = GameUtil.FindChildByName(cnGO, "BUTTON_LEFTARROW");
+        GameObject btnsGO = GameUtil.FindChildByName(uiParentGO, "UI_BUTTONS");
+        childGO = GameUtil.FindChildByName(btnsGO, "BUTTON_LEFTARROW");
         btnList[0] = childGO.GetComponent<UIButton>();        
         btnList[0].scriptWithMethodToInvoke = this;
         btnList[0].methodToInvoke = "OnBackButtonTouch";
         
-        childGO = GameUtil.FindChildByName(cnGO, "BUTTON_RIGHTARROW");
+        childGO = GameUtil.FindChildByName(btnsGO, "BUTTON_RIGHTARROW");
         btnList[1] = childGO.GetComponent<UIButton>();
         btnList[1].scriptWithMethodToInvoke = this;
         btnList[1].methodToInvoke = "OnContinueButtonTouch";
 
-        childGO = GameUtil.FindChildByName(cnGO, "BUTTON_HIGHSCORES");
+        childGO = GameUtil.FindChildByName(btnsGO, "BUTTON_HIGHSCORES");
         btnList[2] = childGO.GetComponent<UIButton>();
         btnList[2].scriptWithMethodToInvoke = this;
         btnList[2].methodToInvoke = "OnLeaderBoardButtonTouch";
@@ -139,7 +139,7 @@ public class RaceResultsController : UIController
         panelTitle.controlIsEnabled = false;
 
 
-        dirftModeTexts = GameUtil.FindChildByName(panelBgGO, "TEXT_DRIFT_RESULT");
+        driftModeTexts = GameUtil.FindChildByName(panelBgGO, "TEXT_DRIFT_RESULT");
         practiceModeTexts = GameUtil.FindChildByName(panelBgGO, "TEXT_PRACTICE_RESULT");
         
         _trackName = PlayerPrefs.GetString(CONST.KEY_TRACK_NAME, CONST.DEFAULT_TRACK);
@@ -157,17 +157,17 @@ public class RaceResultsController : UIController
         
         // The career total is kept per difficulty level. The key is the base key followed by the
         // level number, and it is stored as a float and truncated to long here.
-        _careerTotal = (long)PlayerPrefs.GetFloat(CONST.KEY_CAREER_TOATL + _diffLevel, 0);
+        _careerTotal = (long)PlayerPrefs.GetFloat(CONST.KEY_CAREER_TOTAL + _diffLevel, 0);
 		
         if(_driftType == CONST.DRIFT_TYPE1){
             
-            _bronzeCupText = GameUtil.FindChildByName(dirftModeTexts, "bronze_cup_text").GetComponent<SpriteText>();
-            _currentTotalText = GameUtil.FindChildByName(dirftModeTexts, "current_total_text").GetComponent<SpriteText>();
-            _goldenCupText = GameUtil.FindChildByName(dirftModeTexts, "golden_cup_text").GetComponent<SpriteText>();
-            _raceTotalText = GameUtil.FindChildByName(dirftModeTexts, "race_total_text").GetComponent<SpriteText>();
-            _scoreText = GameUtil.FindChildByName(dirftModeTexts, "score_text").GetComponent<SpriteText>();
-            _silverCupText = GameUtil.FindChildByName(dirftModeTexts, "silver_cup_text").GetComponent<SpriteText>();
-            _timeLeftText = GameUtil.FindChildByName(dirftModeTexts, "time_left_text").GetComponent<SpriteText>();
+            _bronzeCupText = GameUtil.FindChildByName(driftModeTexts, "bronze_cup_text").GetComponent<SpriteText>();
+            _currentTotalText = GameUtil.FindChildByName(driftModeTexts, "current_total_text").GetComponent<SpriteText>();
+            _goldenCupText = GameUtil.FindChildByName(driftModeTexts, "golden_cup_text").GetComponent<SpriteText>();
+            _raceTotalText = GameUtil.FindChildByName(driftModeTexts, "race_total_text").GetComponent<SpriteText>();
+            _scoreText = GameUtil.FindChildByName(driftModeTexts, "score_text").GetComponent<SpriteText>();
+            _silverCupText = GameUtil.FindChildByName(driftModeTexts, "silver_cup_text").GetComponent<SpriteText>();
+            _timeLeftText = GameUtil.FindChildByName(driftModeTexts, "time_left_text").GetComponent<SpriteText>();
             
             practiceModeTexts.SetActiveRecursively(false);
                            
@@ -177,7 +177,7 @@ public class RaceResultsController : UIController
             _timeText = GameUtil.FindChildByName(practiceModeTexts, "time_text").GetComponent<SpriteText>();
             _topSpeedText = GameUtil.FindChildByName(practiceModeTexts, "top_speed_text").GetComponent<SpriteText>();
                                     
-            dirftModeTexts.SetActiveRecursively(false);
+            driftModeTexts.SetActiveRecursively(false);
         }
         
         _unlockManager = UnlockManager.GetInstance();
@@ -270,7 +270,7 @@ public class RaceResultsController : UIController
         // bonus, and a re-entry reads that value back as the score.
         if(prevScene != CONST.LEADER_BOARD){        
             PlayerPrefs.SetFloat(CONST.KEY_RACE_SCORE,_raceTotal);
-            PlayerPrefs.SetFloat(CONST.KEY_CAREER_TOATL + _diffLevel,_careerTotal+_raceTotal);
+            PlayerPrefs.SetFloat(CONST.KEY_CAREER_TOTAL + _diffLevel,_careerTotal+_raceTotal);
         }
 	}
     

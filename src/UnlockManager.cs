@@ -201,7 +201,7 @@ public class UnlockManager : MonoBehaviour
 		PlayerPrefs.SetString(CONST.KEY_TRACK_NAME, CONST.DEFAULT_TRACK);
 		
 		PlayerPrefs.SetInt (CONST.KEY_SHOW_TUTORIAL , 1);
-		PlayerPrefs.SetFloat (CONST.KEY_CAREER_TOATL , 0.0f);
+		PlayerPrefs.SetFloat (CONST.KEY_CAREER_TOTAL , 0.0f);
 		PlayerPrefs.SetInt (CONST.KEY_LAST_SELECTED_CAR , 0);
 		
 		PlayerPrefs.SetInt (CONST.KEY_LAST_SELECTED_COLOR+"0" , 0);

@@ -29,7 +29,7 @@ public class RaceResultsTests : World
 		Assert.Equal("32200", Text("race_total_text"));
 		Assert.Equal("32200", Text("current_total_text"));
 		Assert.Null(Find("RollingSoundPref(Clone)"));
-		Assert.Equal(32200f, PlayerPrefs.GetFloat(CONST.KEY_CAREER_TOATL + 1));
+		Assert.Equal(32200f, PlayerPrefs.GetFloat(CONST.KEY_CAREER_TOTAL + 1));
 
 		Run("wait 2");
 		Assert.Equal(PopUpBodyText.FirstPlace, Text("POPUP_BODY"));
@@ -79,7 +79,7 @@ public class RaceResultsTests : World
 		// The leaderboard scene (not in this project) goes back through LoadLevelByName.
 		PlayerPrefs.SetString(CONST.KEY_PREV_SCENE, CONST.LEADER_BOARD);
 		Run("scene race_results", "wait 3");
-		Assert.Equal(31000f, PlayerPrefs.GetFloat(CONST.KEY_CAREER_TOATL + 1));
+		Assert.Equal(31000f, PlayerPrefs.GetFloat(CONST.KEY_CAREER_TOTAL + 1));
 		Assert.Equal("31000", Text("current_total_text"));
 		Assert.True(Hidden("BUTTON_OK"));
 		Run("tap BUTTON_RIGHTARROW", "wait 0.1");
