@@ -451,8 +451,8 @@ public class TrackSelectionController : UIController {
         }
     }
 
-    private bool IsBundleTrack(int carIndex) {
-        if(carIndex == 5 || carIndex == 6 || carIndex == 7) {
+    private bool IsBundleTrack(int index) {
+        if(index == 5 || index == 6 || index == 7) {
             return true;
         }
         return false;
