@@ -44,42 +44,42 @@ public class inGameDriveUIManager : MonoBehaviour , DMC1UIManager
 		// Indices 0-5 are gear images, 6-7 brake off/on, 11-24 messages, 25 signal, 26-35 minimap
 		// target icons, 36 player marker.
 		sprites = new ArrayList(10);
-		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(410.0f,8.0f),(float)61, (float)307, (float)9, 87,312,61,307));//0
-		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(410.0f,8.0f),(float)61, (float)307, (float)9, 156,312,61,307));//1
-		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(410.0f,8.0f),(float)61, (float)307, (float)9, 225,312,61,307));//2	
-		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(410.0f,8.0f),(float)61, (float)307, (float)9, 294,312,61,307));//3	
-		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(410.0f,8.0f),(float)61, (float)307, (float)9, 363,312,61,307));//4	
-		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(410.0f,8.0f),(float)61, (float)307, (float)9, 432,312,61,307));//5						
+		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(410.0f,8.0f),61, 307, 9, 87,312,61,307));//0
+		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(410.0f,8.0f),61, 307, 9, 156,312,61,307));//1
+		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(410.0f,8.0f),61, 307, 9, 225,312,61,307));//2	
+		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(410.0f,8.0f),61, 307, 9, 294,312,61,307));//3	
+		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(410.0f,8.0f),61, 307, 9, 363,312,61,307));//4	
+		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(410.0f,8.0f),61, 307, 9, 432,312,61,307));//5						
 		
-		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(10.0f,270.0f),(float)103, (float)37, 10, 10,404,103,37));//6
-		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(10.0f,270.0f),(float)103, (float)37, 10, 11,364,103,37));//7		
+		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(10.0f,270.0f),103, 37, 10, 10,404,103,37));//6
+		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(10.0f,270.0f),103, 37, 10, 11,364,103,37));//7		
 		
-		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(10.0f,10.0f),(float)110, (float)94, 10, 7,509,110,94));//8
+		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(10.0f,10.0f),110, 94, 10, 7,509,110,94));//8
 
-		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(-20.0f,10.0f),(float)10, (float)20, 10, 35,174,19,20));//9
-		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(20.0f,50.0f),(float)15, (float)19, 1, 26,272,15,19));//10
+		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(-20.0f,10.0f),10, 20, 10, 35,174,19,20));//9
+		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(20.0f,50.0f),15, 19, 1, 26,272,15,19));//10
 		
 		// Index 7 is the pressed-brake image and starts hidden so only index 6 shows.
 		DefaultSpriteUI.SetHidden((Sprite)sprites[7],true);
 	
-		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(202.0f,278.0f),(float)69, (float)25, 10, 132,367,69,25));//11	
-		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(196.0f,278.0f),(float)80, (float)25, 10, 432,340,80,25));//12
-		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(169.0f,278.0f),(float)134, (float)26, 10, 377,448,134,26));//13	
-		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(167.0f,278.0f),(float)138, (float)26, 10, 203,367,138,26));//14
-		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(161.0f,278.0f),(float)150, (float)26, 10, 143,340,150,26));//15
-		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(167.0f,278.0f),(float)137, (float)26, 10, 294,340,137,26));//16
+		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(202.0f,278.0f),69, 25, 10, 132,367,69,25));//11	
+		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(196.0f,278.0f),80, 25, 10, 432,340,80,25));//12
+		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(169.0f,278.0f),134, 26, 10, 377,448,134,26));//13	
+		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(167.0f,278.0f),138, 26, 10, 203,367,138,26));//14
+		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(161.0f,278.0f),150, 26, 10, 143,340,150,26));//15
+		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(167.0f,278.0f),137, 26, 10, 294,340,137,26));//16
 		
 		
-		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(228.0f,210.0f),(float)26, (float)136, 10, 160,507,26,136));//17		
+		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(228.0f,210.0f),26, 136, 10, 160,507,26,136));//17		
 		
-		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(152.0f,278.0f),(float)169, (float)26, 10, 342,367,169,26));//18	
-		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(143.0f,278.0f),(float)186, (float)26, 10, 190,421,186,26));//19
-		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(156.0f,278.0f),(float)158, (float)26, 10, 352,394,158,26));//20
-		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(161.0f,278.0f),(float)148, (float)26, 10, 201,394,148,26));//21
-		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(228.0f,210.0f),(float)26, (float)141, 10, 132,510,26,141));//22				
+		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(152.0f,278.0f),169, 26, 10, 342,367,169,26));//18	
+		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(143.0f,278.0f),186, 26, 10, 190,421,186,26));//19
+		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(156.0f,278.0f),158, 26, 10, 352,394,158,26));//20
+		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(161.0f,278.0f),148, 26, 10, 201,394,148,26));//21
+		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(228.0f,210.0f),26, 141, 10, 132,510,26,141));//22				
 		
-		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(146.0f,278.0f),(float)178, (float)26, 10, 197,448,178,26));//23	
-		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(169.0f,278.0f),(float)132, (float)26, 10, 380,421,132,26));//24		
+		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(146.0f,278.0f),178, 26, 10, 197,448,178,26));//23	
+		sprites.Add(DefaultSpriteUI.AddElement(new Vector2(169.0f,278.0f),132, 26, 10, 380,421,132,26));//24		
 
 		// Sprites 17 and 22 are drawn on their side, so their transforms are turned -90 degrees
 		// and reapplied with Transform.
@@ -377,8 +377,6 @@ public class inGameDriveUIManager : MonoBehaviour , DMC1UIManager
     }
     
     private void positionSprite(Sprite sprite, Vector3 vPos) {
-     	Transform rotMe = sprite.client.transform;
- 	    
  	    // World x and z map onto minimap x and y around the fixed point (-177, 107), both
  	    // mirrored; depth is always 10.
  	    sprite.client.transform.position = new Vector3(-177-vPos.x, 107-vPos.z, 10);
